@@ -30,7 +30,6 @@ namespace Jaltelio.Common.Utils.Logging
             config.AddRuleForAllLevels(GetFileTarget(config, SafeFileName(sharedFileName)), name);
           }
           LogManager.Configuration = config;
-          LogManager.ReconfigExistingLoggers();
         }
         return LogManager.GetLogger(name);
       }

@@ -71,6 +71,7 @@ namespace Jaltelio.Common.Hardware.Interfaces.Ports.SerialPorts
     public void Open()
     {
       _serialPort.Open();
+      _serialPort.DiscardInBuffer();    // Nothing streamed before the port was opened
       new Thread(ReadLoop) { IsBackground = true }.Start();
     }
 
