@@ -26,6 +26,7 @@ namespace Jaltelio.Common.Tests
     public void Dispose()
     {
       _device.Kill();
+      File.Delete(PortPath);
     }
   }
 }
