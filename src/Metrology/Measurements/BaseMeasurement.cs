@@ -38,9 +38,6 @@ namespace Jaltelio.Common.Metrology.Measurements
     }
 
     #region Methods
-    /// <summary>
-    /// Type of the records this measurement takes
-    /// </summary>
     public new Type GetType()
     {
       return _measurementType;

@@ -8,14 +8,8 @@ namespace Jaltelio.Common.Hardware.WaterMeter.ERegister.DataPackages.Measurement
   /// </summary>
   public class ERegisterRecord : IMeasurementRecord
   {
-    /// <summary>
-    /// Device time in s
-    /// </summary>
     public double TimeS { get; }
 
-    /// <summary>
-    /// Volume total in m³
-    /// </summary>
     public double VolumeCm { get; }
 
     /// <summary>

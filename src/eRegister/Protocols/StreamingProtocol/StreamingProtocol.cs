@@ -34,9 +34,6 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.Protocols.StreamingProto
       _ignoreCorruptedData = ignoreCorruptedData;
     }
 
-    /// <summary>
-    /// Append the bytes and decode every whole line
-    /// </summary>
     public void FillDecodingBuffer(BasePortDataEventArgs rawData)
     {
       _decodingBuffer.AddRange(rawData.GetData());
