@@ -127,6 +127,11 @@ namespace Jaltelio.Common.Tests
       meter.StartMeasurement();
       WaitFor(meter, MeasurementStates.ValidStateMeasurement);
       meter.Dispose();
+
+      File.WriteAllText("SerialConfig.json", "[ { \"Slot\": 1 } ]");
+      meter = new eRegisterMeter();
+      meter.SetupFromConfigFile(1);
+      meter.Dispose();    // a slot without streaming port
     }
   }
 }

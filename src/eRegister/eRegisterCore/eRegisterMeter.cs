@@ -239,7 +239,8 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.eRegisterCore
       _logger.Trace($"Slot:{Slot} - Start to dispose");
 
       // Dispose evnet handler
-      StreamingProtocol.OnRecordIsDecoded -= StreamingProtocol_ApplyDecodedRecord;
+      if (StreamingProtocol != null)
+        StreamingProtocol.OnRecordIsDecoded -= StreamingProtocol_ApplyDecodedRecord;
 
       LogRawData(false);  // Stop raw data logging
       LogManager.Flush(); // Flush all NLog targets and raw data
