@@ -20,6 +20,8 @@ namespace Jaltelio.Common.Hardware.Interfaces.Ports.SerialPorts
     #region Properties and fields
     private readonly SerialPort _serialPort;
     private ILogger _rawDataLogger;
+    private readonly object _syncLock = new object();
+    private int _syncCount;             // Start, Intermediate and End marks so far
 
     /// <summary>
     /// Name of the raw data log
@@ -81,15 +83,22 @@ namespace Jaltelio.Common.Hardware.Interfaces.Ports.SerialPorts
     }
 
     /// <summary>
-    /// Start, Intermediate and End discard the unread bytes, so that the next record is younger than the call
+    /// Start, Intermediate and End discard the unread bytes and the bytes read but not yet raised,
+    /// so that the next record is younger than the call
     /// </summary>
     public void SynchronizeReceiveBuffer(SyncMarkRecord markRecord)
     {
-      if (RecordStreamingRawData)
-        _rawDataLogger.Info($"SyncMark:{markRecord}");
+      lock (_syncLock)
+      {
+        if (RecordStreamingRawData)
+          _rawDataLogger.Info($"SyncMark:{markRecord}");
 
-      if (markRecord != SyncMarkRecord.Streaming)
-        _serialPort.DiscardInBuffer();
+        if (markRecord != SyncMarkRecord.Streaming)
+        {
+          _serialPort.DiscardInBuffer();
+          _syncCount++;
+        }
+      }
     }
 
     private void ReadLoop()
@@ -100,11 +109,18 @@ namespace Jaltelio.Common.Hardware.Interfaces.Ports.SerialPorts
         while (true)
         {
           var count = _serialPort.BaseStream.Read(buffer, 0, buffer.Length);
+          var syncCount = _syncCount;
 
-          if (RecordStreamingRawData)
-            _rawDataLogger.Info(Encoding.ASCII.GetString(buffer, 0, count).TrimEnd('\r', '\n'));
+          lock (_syncLock)
+          {
+            if (syncCount != _syncCount)
+              continue;     // Read before a mark: older than it
 
-          OnRawRecordReceived?.Invoke(this, new BasePortDataEventArgs(buffer.Take(count).ToList()));
+            if (RecordStreamingRawData)
+              _rawDataLogger.Info(Encoding.ASCII.GetString(buffer, 0, count).TrimEnd('\r', '\n'));
+
+            OnRawRecordReceived?.Invoke(this, new BasePortDataEventArgs(buffer.Take(count).ToList()));
+          }
         }
       }
       catch (Exception ex)
