@@ -204,8 +204,7 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.eRegisterCore
       // Link decoded response to port to transmit the encoder response
       protocol.OnRecordReadyToSend += (object o, BasePortDataEventArgs dataToSend) =>
       {
-        var magFluxRecord = (List<byte>)dataToSend.GetData();
-        port.PortWrite(magFluxRecord.ToArray());
+        port.PortWrite(dataToSend.GetData().ToArray());
       };
 
     }
@@ -451,12 +450,10 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.eRegisterCore
         if (!(onlyChannelNr.HasValue &&
               (iMeasurement.GetChannel() != onlyChannelNr.Value)))   //  When channel null or only one channel and no match
         {
-          var measurement = iMeasurement;
-
-          if ((measurement.MeasurementState == MeasurementStates.ValidStateMeasurement) ||
-              (measurement.MeasurementState == MeasurementStates.ValidStateMeasurementCalc))
+          if ((iMeasurement.MeasurementState == MeasurementStates.ValidStateMeasurement) ||
+              (iMeasurement.MeasurementState == MeasurementStates.ValidStateMeasurementCalc))
           {                                                                              // Wait for valid state
-            measurement.RequestIntermediateRecord();
+            iMeasurement.RequestIntermediateRecord();
             if (returnValue == null)
             {
               returnValue = true;
