@@ -516,10 +516,10 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.eRegisterCore
       }
 
       var sr = new StreamReader(strFilepathFile);
-      var myDeserializedClass = JsonConvert.DeserializeObject<SlotConfig[]>(sr.ReadToEnd());
-      if (myDeserializedClass != null)
+      var slotConfigs = JsonConvert.DeserializeObject<SlotConfig[]>(sr.ReadToEnd());
+      if (slotConfigs != null)
       {
-        var slotConfig = myDeserializedClass.FirstOrDefault(t => t.Slot == slot);
+        var slotConfig = slotConfigs.FirstOrDefault(t => t.Slot == slot);
         if (slotConfig == null)
           throw new ApplicationException($"Slot:{slot} - File " + "SerialConfig.json does not contain valid configuration");
 
@@ -666,8 +666,8 @@ namespace Jaltelio.Common.Hardware.WaterMeter.eRegister.eRegisterCore
         // Special 
         if (StreamingPort is LedSerialPort ledSerialPort)
         {
-          var ledRawDataLoggfileName = $"LedRawData_Slot_{Slot}_{strSerialNumberInfo}_{CurrentActionText}";
-          ledSerialPort.Ident = ledRawDataLoggfileName;
+          var ledRawDataLogFileName = $"LedRawData_Slot_{Slot}_{strSerialNumberInfo}_{CurrentActionText}";
+          ledSerialPort.Ident = ledRawDataLogFileName;
           ledSerialPort.RefreshLogger();
         }
 
